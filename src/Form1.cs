@@ -608,6 +608,7 @@ namespace PalSQLSeach
             // 
             // backgroundWorker1
             // 
+            backgroundWorker1.WorkerSupportsCancellation = true;
             backgroundWorker1.DoWork += BackgroundWorker1_DoWork;
             backgroundWorker1.ProgressChanged += BackgroundWorker1_ProgressChanged;
             backgroundWorker1.RunWorkerCompleted += BackgroundWorker1_RunWorkerCompleted;

@@ -23,9 +23,19 @@ namespace Syncfusion.WinForms.DataGrid
         public bool AllowResizingColumns { get => AllowUserToResizeColumns; set => AllowUserToResizeColumns = value; }
         public bool ShowRowHeader { get => RowHeadersVisible; set => RowHeadersVisible = value; }
 
+        private DataGridViewAutoSizeColumnsMode sizing = DataGridViewAutoSizeColumnsMode.None;
+
+        // Mono's DataGridView fails to paint when its own AutoSizeColumnsMode is on while a data
+        // source is bound, so the columns are sized once after each binding instead.
         public new Enums.AutoSizeColumnsMode AutoSizeColumnsMode
         {
-            set => base.AutoSizeColumnsMode = (DataGridViewAutoSizeColumnsMode)Enum.Parse(typeof(DataGridViewAutoSizeColumnsMode), value.ToString());
+            set => sizing = (DataGridViewAutoSizeColumnsMode)Enum.Parse(typeof(DataGridViewAutoSizeColumnsMode), value.ToString());
+        }
+
+        protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
+        {
+            base.OnDataBindingComplete(e);
+            if (sizing != DataGridViewAutoSizeColumnsMode.None) AutoResizeColumns(sizing);
         }
     }
 }
