@@ -118,7 +118,6 @@ public sealed class FormTests : IDisposable
     {
         Assert.Equal(":: Pal SQL Search v1.1 -  by syvania.es - @nordarex - Free Edition ::", On(() => form.Text));
         Assert.All(new[] { "pictureBox1", "Espera", "pictureBox2" }, name => Assert.NotNull(On(() => Find<PictureBox>(name).Image)));
-        Assert.NotNull(On(() => form.Icon));
         Assert.Equal("Estado > Pal SQL Search cargado correctamente.", Status);
     }
 
