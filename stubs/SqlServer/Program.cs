@@ -238,26 +238,33 @@ namespace SqlServerStandIn
             at += 1 + rpc[at] * 2 + 2;
             int maxLength = BitConverter.ToUInt16(rpc, at);
             at += 7;
-            StringBuilder text = new StringBuilder();
+            StringBuilder parameter = new StringBuilder();
             if (maxLength == 0xFFFF)
             {
                 // NVARCHAR(MAX): the total length, then chunks up to an empty one
                 for (at += 8; BitConverter.ToInt32(rpc, at) > 0; at += 4 + BitConverter.ToInt32(rpc, at))
-                    text.Append(Encoding.Unicode.GetString(rpc, at + 4, BitConverter.ToInt32(rpc, at)));
+                    parameter.Append(Encoding.Unicode.GetString(rpc, at + 4, BitConverter.ToInt32(rpc, at)));
             }
             else if (BitConverter.ToUInt16(rpc, at) != 0xFFFF)
-                text.Append(Encoding.Unicode.GetString(rpc, at + 2, BitConverter.ToUInt16(rpc, at)));
+                parameter.Append(Encoding.Unicode.GetString(rpc, at + 2, BitConverter.ToUInt16(rpc, at)));
+            string text = parameter.ToString();
 
             DataSet data = Databases[database];
             DataTable found = new DataTable(ResultsTable);
             found.Columns.Add("NombreColumna");
             found.Columns.Add("ValorColumna");
             foreach (DataTable table in data.Tables)
+            {
+                // CHARINDEX finds nothing for an empty text.
+                if (text.Length == 0 || table.TableName == ResultsTable) continue;
                 foreach (DataColumn column in table.Columns)
+                {
+                    if (column.DataType != typeof(string)) continue;
                     foreach (DataRow row in table.Rows)
-                        if (table.TableName != ResultsTable && column.DataType == typeof(string) && text.Length > 0 && !row.IsNull(column)
-                            && ((string)row[column]).IndexOf(text.ToString(), StringComparison.OrdinalIgnoreCase) >= 0)
+                        if (!row.IsNull(column) && ((string)row[column]).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
                             found.Rows.Add("[dbo].[" + table.TableName + "].[" + column.ColumnName + "]", row[column]);
+                }
+            }
             if (data.Tables.Contains(ResultsTable)) data.Tables.Remove(ResultsTable);
             data.Tables.Add(found);
             reply.Write((byte)0x79);
