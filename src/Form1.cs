@@ -163,9 +163,8 @@ namespace PalSQLSeach
 
                 dt = null;
 
-                // If the worker is still busy, RunWorkerAsync throws InvalidOperationException.
-                // The catch below then hides the wait image and the cancel button.
-                if (hilo1.IsAlive == true)
+                // A search that the worker is still running is reported, not started again.
+                if (hilo1.IsAlive == true || backgroundWorker1.IsBusy)
                 {
                     backgroundWorker1.CancelAsync();
                     MessageBox.Show("El hilo del procedimiento almacenado todavía está en ejecución.", "AVISO REMOTO", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
@@ -235,8 +234,8 @@ namespace PalSQLSeach
                 Application.DoEvents();
 
                 // button2_Click clears abortado just before RunWorkerAsync, so this stops the
-                // search only if cancel is pressed before the worker reaches this point. The flag
-                // is not checked again once the query runs.
+                // search only if cancel is pressed before the worker reaches this point. Once the
+                // query runs, bcancelar cancels the command itself.
                 if (abortado)
                 {
                     backgroundWorker1.CancelAsync(); // Interrumpir el hilo si se ha abortado
@@ -260,9 +259,11 @@ namespace PalSQLSeach
             }
             catch (Exception Exec)
             {
-                // The error is shown here and not rethrown, so RunWorkerCompleted still runs and
-                // loads whatever the results table currently holds.
+                // A cancelled query needs no message. Any other error is shown and rethrown, so
+                // RunWorkerCompleted gets it in e.Error and does not load the results table.
+                if (abortado) return;
                 MessageBox.Show(Exec.Message);
+                throw;
             }
         }
 
@@ -273,8 +274,9 @@ namespace PalSQLSeach
         }
 
         /// <summary>
-        /// This runs whether DoWork succeeded, failed or returned early. It always reloads the grid
-        /// from the results table and ends by setting abortado.
+        /// This runs whether DoWork succeeded, failed or returned early. Only a search that ran to
+        /// its end without a cancel reloads the grid from the results table; every run ends with
+        /// abortado set.
         /// </summary>
         void BackgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -282,8 +284,16 @@ namespace PalSQLSeach
             this.Invoke(new Action(() =>
             {
                 Espera.Visible = false;
-                Lestado.Text = "Estado > Se ha terminado la búsqueda.";
                 bcancelar.Visible = false;
+                // A failed search says so. Neither it nor a cancelled one reloads the grid, and a
+                // cancelled one keeps its status text.
+                if (e.Error != null)
+                {
+                    Lestado.Text = "Estado > Se ha producido un error en la búsqueda.";
+                    abortado = true;
+                }
+                if (abortado) return;
+                Lestado.Text = "Estado > Se ha terminado la búsqueda.";
 
                 // Assign the data to the DataGridView
                 try
@@ -366,9 +376,19 @@ namespace PalSQLSeach
                 string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 string filePath = Path.Combine(documentsPath, "ConsultaPalSQLSearch.xlsx");
 
-                using (FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
+                try
                 {
-                    workbook.SaveAs(stream);
+                    using (FileStream stream = new FileStream(filePath, FileMode.Create, FileAccess.Write))
+                    {
+                        workbook.SaveAs(stream);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    // For example, the file is open in a spreadsheet program.
+                    MessageBox.Show("Error al exportar a Excel: " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    Lestado.Text = "Estado > Se ha producido un error al exportar los datos.";
+                    return;
                 }
 
                 Lestado.Text = "Estado > Exportación realizada de forma correcta.";
@@ -416,10 +436,10 @@ namespace PalSQLSeach
 
         private void button4_Click(object sender, EventArgs e)
         {
-            // This only sets the flag and hides the wait image; a query that is already executing
-            // continues. When it ends, RunWorkerCompleted still fills the grid and replaces this
-            // status text.
+            // With the flag set, RunWorkerCompleted leaves the grid and this status text as they
+            // are. Cancel stops a query that is already executing.
             abortado = true;
+            cmd?.Cancel();
             Espera.Visible = false;
             Lestado.Text = "Estado > Se ha cancelado la búsqueda";
         }

@@ -134,11 +134,12 @@ public sealed class FormTests : IDisposable
     }
 
     [Fact]
-    public void Cancel_StopsSearchBeforeItRuns()
+    public void Cancel_StopsSearchBeforeItRuns_KeepsEarlierRowsAndStatus()
     {
         SignIn("PASSWORD");
         Create();
-        Do(() => Find<TextBox>("TTexto").Text = "madrid");
+        Search("madrid");
+        Do(() => Find<TextBox>("TTexto").Text = "contoso");
         string status = On(() =>
         {
             Find<Button>("button2").PerformClick();
@@ -147,9 +148,10 @@ public sealed class FormTests : IDisposable
         });
         Assert.Equal("Estado > Se ha cancelado la búsqueda", status);
         Assert.False(On(() => Find<PictureBox>("Espera").Visible));
-        // The procedure never ran, so the results table does not exist and reading it fails.
-        Assert.Equal("Error", CloseMessageBox());
-        WaitFor(() => Status == "Estado > Se ha producido un error al llenar los datos.");
+        // The worker has ended once it hides the cancel button; the cancel still stands.
+        WaitFor(() => !Find<Button>("bcancelar").Visible);
+        Assert.Equal("Estado > Se ha cancelado la búsqueda", Status);
+        Assert.Equal(3, GridRows().Length);
     }
 
     [Fact]
@@ -201,7 +203,7 @@ public sealed class FormTests : IDisposable
     }
 
     [Fact]
-    public void Export_WritesGridRowsToXlsxInHome()
+    public void Export_WritesGridRowsToXlsxInHome_ReportsFileInUse()
     {
         // The test command points HOME at a new temporary folder; Mono reads it at start.
         string file = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "ConsultaPalSQLSearch.xlsx");
@@ -219,6 +221,14 @@ public sealed class FormTests : IDisposable
             Assert.Equal("NombreColumna = ValorColumna", rows[0]);
             Assert.Equal(GridRows(), rows.Skip(1).OrderBy(r => r));
             Assert.Equal(3, rows.Length - 1);
+        }
+
+        // A spreadsheet program holding the file open makes the export fail, and the form says so.
+        using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.None))
+        {
+            form.BeginInvoke(new Action(() => Find<Button>("sfButton1").PerformClick()));
+            Assert.Equal("Error", CloseMessageBox());
+            WaitFor(() => Status == "Estado > Se ha producido un error al exportar los datos.");
         }
     }
 }
