@@ -408,7 +408,7 @@ namespace PalSQLSeach
 
         }
 
-        private void textBoxExt1_TextChanged(object sender, EventArgs e)
+        private void TTexto_TextChanged(object sender, EventArgs e)
         {
 
         }
@@ -434,7 +434,7 @@ namespace PalSQLSeach
             }
         }
 
-        private void button4_Click(object sender, EventArgs e)
+        private void bcancelar_Click(object sender, EventArgs e)
         {
             // With the flag set, RunWorkerCompleted leaves the grid and this status text as they
             // are. Cancel stops a query that is already executing.
@@ -698,7 +698,7 @@ namespace PalSQLSeach
             TTexto.ThemeName = "Office2016Colorful";
             TTexto.ThemeStyle.Font = new Font("Microsoft Sans Serif", 14.25F, FontStyle.Regular, GraphicsUnit.Point);
             TTexto.UseBorderColorOnFocus = true;
-            TTexto.TextChanged += textBoxExt1_TextChanged;
+            TTexto.TextChanged += TTexto_TextChanged;
             TTexto.KeyDown += TTexto_KeyDown;
             TTexto.MouseDown += TTexto_MouseDown;
             // 
@@ -906,7 +906,7 @@ namespace PalSQLSeach
             bcancelar.Text = "X - cancelar";
             bcancelar.UseVisualStyleBackColor = true;
             bcancelar.Visible = false;
-            bcancelar.Click += button4_Click;
+            bcancelar.Click += bcancelar_Click;
             // 
             // pictureBox1
             // 
