@@ -257,12 +257,12 @@ namespace PalSQLSeach
                     cmd.ExecuteNonQuery();
                 }
             }
-            catch (Exception Exec)
+            catch (Exception ex)
             {
                 // A cancelled query needs no message. Any other error is shown and rethrown, so
                 // RunWorkerCompleted gets it in e.Error and does not load the results table.
                 if (abortado) return;
-                MessageBox.Show(Exec.Message);
+                MessageBox.Show(ex.Message);
                 throw;
             }
         }
